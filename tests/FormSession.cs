@@ -22,7 +22,7 @@ using CRC8Checker = Part001::TORRERIX.CRC8Checker;
 namespace TORRERIX.Tests {
     public sealed class Texts {
         public Type FormType;
-        public string Title, Connect, Disconnect, NoPort, BadCrc, BadLength, ConnectFirst, NoData;
+        public string Title, Connect, Disconnect, NoPort, BadCrc, BadLength, ConnectFirst, NoData, OpenNow;
     }
 
     public sealed class FormSession : IDisposable {
@@ -35,12 +35,14 @@ namespace TORRERIX.Tests {
                 FormType = typeof(Part001::TORRERIX.Form), Title = "Handheld Circuit Resistance Tester",
                 Connect = "Connect", Disconnect = "Disconnect", NoPort = "Serial port not found.",
                 BadCrc = "Data validation results are incorrect", BadLength = "Data exception",
-                ConnectFirst = "Please connect first！", NoData = "No data can be exported！"
+                ConnectFirst = "Please connect first！", NoData = "No data can be exported！",
+                OpenNow = "Export succeeded, whether to open immediately？"
             },
             ["002"] = new Texts {
                 FormType = typeof(Part002::TORRERIX.Form), Title = "手持式回路电阻测试仪",
                 Connect = "连接", Disconnect = "断开", NoPort = "找不到串口.", BadCrc = "CRC检验出错",
-                BadLength = "解析数据异常", ConnectFirst = "请先连接！", NoData = "暂无数据！"
+                BadLength = "解析数据异常", ConnectFirst = "请先连接！", NoData = "暂无数据！",
+                OpenNow = "导出成功，是否立即打开？"
             }
         };
 
@@ -104,7 +106,7 @@ namespace TORRERIX.Tests {
         }
 
         public static byte[] Record(int index, int unit = 1, float raw = 12345f, int gear = 100,
-            int duration = 10, float current = 100.25f, int minute = 7) {
+            int duration = 10, float current = 100.2f, int minute = 7) {
             var bytes = new List<byte> { 0xFF, 0x20, 0x10 };
             foreach (var value in new[] { index, gear, duration }) bytes.AddRange(new[] { (byte)(value >> 8), (byte)value });
             bytes.AddRange(new[] { (byte)unit, (byte)(unit >> 8) });
@@ -137,6 +139,11 @@ namespace TORRERIX.Tests {
 
         public object Field(string name) => Ui(() => Form.GetType().GetField(name, Hidden).GetValue(Form));
 
+        /// <summary>Calls one of the form's methods on its UI thread without waiting for it.</summary>
+        public void Call(string method, params object[] args) =>
+            Form.BeginInvoke((Action)(() => Form.GetType().GetMethod(method, Hidden | BindingFlags.Public)
+                .Invoke(Form, args)));
+
         public void Click(string button) => Form.BeginInvoke((Action)(() => ((Button)Find(button)).PerformClick()));
 
         /// <summary>The six cells of a grid row as shown, in the grid's column order.</summary>
@@ -145,19 +152,14 @@ namespace TORRERIX.Tests {
 
         public static string[] Zeros => Enumerable.Repeat("0", 6).ToArray();
 
-        public void WaitUntil(Func<bool> condition) {
-            var watch = Stopwatch.StartNew();
-            while (!Ui(condition)) {
-                Assert.True(watch.Elapsed.TotalSeconds < 5, "timed out");
-                Thread.Sleep(20);
-            }
-        }
+        public void WaitUntil(Func<bool> condition) => Wait(() => Ui(condition));
 
-        /// <summary>Waits for a message box, answers it and gives back its text.</summary>
+        /// <summary>Waits for a message box, answers it, waits for it to close and gives back its text.</summary>
         public string Message(DialogResult answer = DialogResult.No) {
             var box = WaitForForm(form => form.GetType().Name == "MessageBoxForm");
             var text = (string)box.GetType().GetField("msgbox_text", Hidden).GetValue(box);
             box.BeginInvoke((Action)(() => box.DialogResult = answer));
+            Wait(() => !Forms().Contains(box));
             return text;
         }
 
@@ -169,26 +171,36 @@ namespace TORRERIX.Tests {
                 ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Hidden).GetValue(owner)).Text = path;
                 ((Button)typeof(FileDialog).GetField("openSaveButton", Hidden).GetValue(owner)).PerformClick();
             }));
+            Wait(() => !Forms().Contains(dialog));
         }
 
-        private static Form WaitForForm(Func<Form, bool> match) {
-            var watch = Stopwatch.StartNew();
+        private static Form[] Forms() {
             while (true) {
                 try {
-                    var form = Application.OpenForms.Cast<Form>().FirstOrDefault(match);
-                    if (form != null && form.IsHandleCreated) return form;
+                    return Application.OpenForms.Cast<Form>().ToArray();
                 }
                 catch (InvalidOperationException) {
                     // A form opened or closed while the list was read.
                 }
+            }
+        }
 
-                Assert.True(watch.Elapsed.TotalSeconds < 5, "no such window");
+        private static Form WaitForForm(Func<Form, bool> match) {
+            Form found = null;
+            Wait(() => (found = Forms().FirstOrDefault(form => match(form) && form.IsHandleCreated)) != null);
+            return found;
+        }
+
+        private static void Wait(Func<bool> condition) {
+            var watch = Stopwatch.StartNew();
+            while (!condition()) {
+                Assert.True(watch.Elapsed.TotalSeconds < 5, "timed out");
                 Thread.Sleep(20);
             }
         }
 
         public void Dispose() {
-            Form.Invoke((Action)Form.Close);
+            foreach (var form in Forms().Reverse()) form.Invoke((Action)form.Close);
             ui.Join(5000);
             farEnd?.Close();
             if (socat == null) return;

@@ -1,13 +1,16 @@
 using System;
 using System.Windows.Forms;
 
-namespace TORRERIX {
-    static class Program {
+namespace TORRERIX
+{
+    static class Program
+    {
         /// <summary>
         /// 应用程序的主入口点。
         /// </summary>
         [STAThread]
-        static void Main() {
+        static void Main()
+        {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new Form());

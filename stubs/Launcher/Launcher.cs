@@ -37,7 +37,14 @@ namespace Launcher {
                 Thread.Sleep(10);
                 foreach (var port in OpenPorts()) {
                     counted.TryGetValue(port, out var before);
-                    var now = port.BytesToRead;
+                    int now;
+                    try {
+                        now = port.BytesToRead;
+                    }
+                    catch (InvalidOperationException) {
+                        continue; // closed since it was listed
+                    }
+
                     counted[port] = now;
                     if (now > 0 && now == before) {
                         counted[port] = 0;
