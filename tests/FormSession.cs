@@ -125,8 +125,22 @@ namespace TORRERIX.Tests {
             Expect(0xFF, 0x06, 0x16, 0x55, 0xAA);
             Send(Counts(used));
             Expect(0xFF, 0x04, 0x10);
-            foreach (var record in records) Send(record);
+            SendRecords(records);
         }
+
+        /// <summary>Sends record frames and waits until the form has taken them all.</summary>
+        public void SendRecords(IEnumerable<byte[]> records) {
+            var expected = Index;
+            foreach (var record in records) {
+                Send(record);
+                expected++;
+            }
+
+            WaitUntil(() => Index == expected);
+        }
+
+        /// <summary>The form's count of record frames taken since the last reset.</summary>
+        public int Index => (int)Form.GetType().GetField("index").GetValue(Form);
 
         public void Connect(int count) =>
             Connect(count, Enumerable.Range(1, count).Select(index => Record(index)));
@@ -154,12 +168,12 @@ namespace TORRERIX.Tests {
 
         public void WaitUntil(Func<bool> condition) => Wait(() => Ui(condition));
 
-        /// <summary>Waits for a message box, answers it, waits for it to close and gives back its text.</summary>
+        /// <summary>Waits for a message box, answers it, waits for its ShowDialog to return and gives back its text.</summary>
         public string Message(DialogResult answer = DialogResult.No) {
             var box = WaitForForm(form => form.GetType().Name == "MessageBoxForm");
             var text = (string)box.GetType().GetField("msgbox_text", Hidden).GetValue(box);
             box.BeginInvoke((Action)(() => box.DialogResult = answer));
-            Wait(() => !Forms().Contains(box));
+            Wait(() => !box.Modal); // ShowDialog has returned, not only the window gone
             return text;
         }
 
@@ -171,7 +185,7 @@ namespace TORRERIX.Tests {
                 ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Hidden).GetValue(owner)).Text = path;
                 ((Button)typeof(FileDialog).GetField("openSaveButton", Hidden).GetValue(owner)).PerformClick();
             }));
-            Wait(() => !Forms().Contains(dialog));
+            Wait(() => !dialog.Modal);
         }
 
         private static Form[] Forms() {

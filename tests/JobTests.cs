@@ -60,7 +60,6 @@ namespace TORRERIX.Tests {
             using (var session = new FormSession(part)) {
                 var odd = FormSession.Record(300, gear: 1000, duration: 261, current: 99.96f, minute: 59);
                 session.Connect(11, Enumerable.Range(1, 10).Select(index => FormSession.Record(index)).Concat(new[] { odd }));
-                session.WaitUntil(() => (int)session.Form.GetType().GetField("index").GetValue(session.Form) == 11);
                 Assert.Equal(FirstRecord, session.Row(0));
                 Assert.Equal("10", session.Row(9)[0]);
                 session.Click("NextButton");
@@ -128,7 +127,6 @@ namespace TORRERIX.Tests {
         public void ClearRecordsZeroesTheGridAndAsksForTheCountsASecondLater(string part) {
             using (var session = new FormSession(part)) {
                 session.Connect(3);
-                session.WaitUntil(() => session.Row(2)[0] == "3");
                 session.Click("ClearButton");
                 session.Expect(0xFF, 0x06, 0x11, 0xDE, 0x00);
                 var watch = Stopwatch.StartNew();
@@ -142,16 +140,13 @@ namespace TORRERIX.Tests {
         public void RefreshReadsTheRecordsAgainFromRowZero(string part) {
             using (var session = new FormSession(part)) {
                 session.Connect(12);
-                session.WaitUntil(() => session.Row(9)[0] == "10");
                 session.Click("ResetButton");
                 session.Expect(0xFF, 0x06, 0x16, 0x55, 0xAA);
                 Assert.Equal(FormSession.Zeros, session.Row(0));
                 session.Send(FormSession.Counts(2));
                 session.Expect(0xFF, 0x04, 0x10);
-                session.Send(FormSession.Record(21));
-                session.Send(FormSession.Record(22));
-                session.WaitUntil(() => session.Row(1)[0] == "22");
-                Assert.Equal("21", session.Row(0)[0]);
+                session.SendRecords(new[] { FormSession.Record(21), FormSession.Record(22) });
+                Assert.Equal(new[] { "21", "22" }, new[] { session.Row(0)[0], session.Row(1)[0] });
                 Assert.Equal(FormSession.Zeros, session.Row(2));
                 Assert.Equal(2, session.Ui(() => ((System.Collections.ICollection)session.Field("records")).Count));
             }
@@ -176,7 +171,6 @@ namespace TORRERIX.Tests {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
             using (var session = new FormSession(part)) {
                 session.Connect(1);
-                session.WaitUntil(() => session.Row(0)[0] == "1");
                 session.Call("ExportDataToExcel", "export");
                 session.SaveAs(path);
                 Assert.Equal(session.Texts.OpenNow, session.Message());

@@ -37,7 +37,6 @@ namespace TORRERIX.Tests {
                     FormSession.Record(1, unit: 1, raw: 12345f), FormSession.Record(2, unit: 2, raw: 2500000f),
                     FormSession.Record(3, unit: 3, raw: 2500000f)
                 });
-                session.WaitUntil(() => session.Row(2)[0] == "3");
                 Assert.Equal(new[] { "12.345uΩ", "2.5mΩ", "0.000" }, Enumerable.Range(0, 3).Select(row => session.Row(row)[5]));
             }
         }
@@ -70,7 +69,7 @@ namespace TORRERIX.Tests {
                     session.WaitUntil(() => session.Text("nowPageValue") == pages);
                 }
 
-                foreach (var index in Enumerable.Range(1, 23)) session.Send(FormSession.Record(index));
+                session.SendRecords(Enumerable.Range(1, 23).Select(index => FormSession.Record(index)));
                 session.Click("PreviousButton");
                 session.Click("LastButton");
                 session.WaitUntil(() => session.Text("nowPageValue") == "3/3");

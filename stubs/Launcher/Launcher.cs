@@ -20,14 +20,12 @@ namespace Launcher {
         private static readonly ConstructorInfo NewEventArgs = typeof(SerialDataReceivedEventArgs)
             .GetConstructor(Hidden, null, new[] { typeof(SerialData) }, null);
 
-        private static Thread thread;
+        private static readonly Thread Poller = new Thread(Run) { IsBackground = true, Name = "DataReceived" };
 
         /// <summary>Starts the background thread once; later calls do nothing.</summary>
         public static void Start() {
-            lock (NewEventArgs) {
-                if (thread != null) return;
-                thread = new Thread(Run) { IsBackground = true, Name = "DataReceived" };
-                thread.Start();
+            lock (Poller) {
+                if (Poller.ThreadState.HasFlag(ThreadState.Unstarted)) Poller.Start();
             }
         }
 
