@@ -168,11 +168,11 @@ namespace TORRERIX.Tests {
 
         public void WaitUntil(Func<bool> condition) => Wait(() => Ui(condition));
 
-        /// <summary>Waits for a message box, answers it, waits for its ShowDialog to return and gives back its text.</summary>
-        public string Message(DialogResult answer = DialogResult.No) {
+        /// <summary>Waits for a message box, answers it No, waits for its ShowDialog to return and gives back its text.</summary>
+        public string Message() {
             var box = WaitForForm(form => form.GetType().Name == "MessageBoxForm");
             var text = (string)box.GetType().GetField("msgbox_text", Hidden).GetValue(box);
-            box.BeginInvoke((Action)(() => box.DialogResult = answer));
+            box.BeginInvoke((Action)(() => box.DialogResult = DialogResult.No));
             Wait(() => !box.Modal); // ShowDialog has returned, not only the window gone
             return text;
         }

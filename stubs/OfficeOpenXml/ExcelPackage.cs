@@ -8,7 +8,6 @@ using System.IO;
 namespace OfficeOpenXml {
     /// <summary>The licence kinds of EPPlus 5; EPPlus 4 needs none, so the value is only kept.</summary>
     public enum LicenseContext {
-        NonCommercial,
         Commercial
     }
 
@@ -73,7 +72,6 @@ namespace OfficeOpenXml {
         public ExcelRange this[string Address] => new ExcelRange(range[Address]);
 
         public object Value {
-            get => range.Value;
             set => range.Value = value;
         }
 
