@@ -214,6 +214,7 @@ namespace TORRERIX.Tests {
         }
 
         public void Dispose() {
+            Control.CheckForIllegalCrossThreadCalls = false;
             foreach (var form in Forms().Reverse()) form.Invoke((Action)form.Close);
             ui.Join(5000);
             farEnd?.Close();

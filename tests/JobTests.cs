@@ -59,7 +59,15 @@ namespace TORRERIX.Tests {
         public void RecordsFillTheFirstTenRows(string part) {
             using (var session = new FormSession(part)) {
                 var odd = FormSession.Record(300, gear: 1000, duration: 261, current: 99.96f, minute: 59);
-                session.Connect(11, Enumerable.Range(1, 10).Select(index => FormSession.Record(index)).Concat(new[] { odd }));
+                session.Connect(11, new byte[0][]);
+                // Two frames in one event, then one frame split over two events.
+                session.SendRaw(FormSession.WithCrc(FormSession.Record(1)).Concat(FormSession.WithCrc(FormSession.Record(2))).ToArray());
+                var third = FormSession.WithCrc(FormSession.Record(3));
+                session.SendRaw(third.Take(16).ToArray());
+                session.SendRaw(third.Skip(16).ToArray());
+                session.WaitUntil(() => session.Index == 3);
+                Control.CheckForIllegalCrossThreadCalls = true; // the grid touched off its UI thread throws
+                session.SendRecords(Enumerable.Range(4, 7).Select(index => FormSession.Record(index)).Concat(new[] { odd }));
                 Assert.Equal(FirstRecord, session.Row(0));
                 Assert.Equal("10", session.Row(9)[0]);
                 session.Click("NextButton");
@@ -103,11 +111,12 @@ namespace TORRERIX.Tests {
 
         [Theory, MemberData(nameof(Parts))]
         public void ExportWritesAWorkbookWithAHeaderAndARowARecord(string part) {
-            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             using (var session = new FormSession(part)) {
                 session.Connect(13);
                 session.Click("ExportData");
-                session.SaveAs(path);
+                session.SaveAs(path); // the default type names it .xlsx
+                path += ".xlsx";
                 Assert.Equal(session.Texts.OpenNow, session.Message());
             }
 
@@ -133,6 +142,11 @@ namespace TORRERIX.Tests {
                 Assert.All(Enumerable.Range(0, 10), row => Assert.Equal(FormSession.Zeros, session.Row(row)));
                 session.Expect(0xFF, 0x06, 0x16, 0x55, 0xAA);
                 Assert.InRange(watch.ElapsedMilliseconds, 800, 3000);
+                session.Send(FormSession.Counts(1));
+                session.Expect(0xFF, 0x04, 0x10);
+                session.SendRecords(new[] { FormSession.Record(21) });
+                Assert.Equal("21", session.Row(0)[0]);
+                Assert.Equal(1, session.Ui(() => ((System.Collections.ICollection)session.Field("records")).Count));
             }
         }
 
@@ -155,14 +169,20 @@ namespace TORRERIX.Tests {
         [Theory, MemberData(nameof(Parts))]
         public void DeviceChangeRebuildsThePortList(string part) {
             using (var session = new FormSession(part, withPort: false)) {
+                void DeviceChange(int change) => session.Ui(() => session.Form.GetType().GetMethod("WndProc",
+                        System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(session.Form, new object[] { Message.Create(session.Form.Handle, 0x219, (IntPtr)change, IntPtr.Zero) }));
                 session.PlugIn();
-                session.Ui(() => session.Form.GetType().GetMethod("WndProc", System.Reflection.BindingFlags.Instance |
-                        System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(session.Form, new object[] { Message.Create(session.Form.Handle, 0x219, (IntPtr)0x8000, IntPtr.Zero) }));
+                DeviceChange(0x8000);
                 var ports = (ComboBox)session.Find("comports");
                 Assert.Equal(new object[] { FormSession.PortName }, session.Ui(() => ports.Items.Cast<object>().ToArray()));
                 session.Click("ConnectionButton");
                 session.Expect(0xFF, 0x05, 0x01, 0x02);
+                session.Send(0xFF, 0x04, 0x01);
+                session.Expect(0xFF, 0x06, 0x16, 0x55, 0xAA);
+                DeviceChange(0x8004); // removed while open: the port is closed
+                Assert.False(((System.IO.Ports.SerialPort)session.Field("serialPort1")).IsOpen);
+                Assert.Equal(session.Texts.Connect, session.Text("ConnectionButton"));
             }
         }
 

@@ -49,9 +49,10 @@ namespace TORRERIX.Tests {
                 record[31] ^= 0xFF;
                 session.SendRaw(record);
                 Assert.Equal(session.Texts.BadCrc, session.Message());
-                session.Send(FormSession.Record(1).Take(20).ToArray());
+                // A frame is as long as its byte 1 says: these say 21 and 14.
+                session.Send(FormSession.Record(1).Take(20).Select((value, at) => at == 1 ? (byte)21 : value).ToArray());
                 Assert.Equal(session.Texts.BadLength, session.Message());
-                session.Send(FormSession.Counts(5).Take(13).ToArray());
+                session.Send(FormSession.Counts(5).Take(13).Select((value, at) => at == 1 ? (byte)14 : value).ToArray());
                 Assert.Equal(session.Texts.BadLength, session.Message());
                 Assert.Null(session.Row(0)[0]);
                 Assert.Equal("0", session.Text("UsedValueLabel"));

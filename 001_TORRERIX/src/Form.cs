@@ -21,6 +21,7 @@ namespace TORRERIX {
         private const int DBT_DEVICEARRIVAL = 0x8000;
         private const int DBT_DEVICEREMOVECOMPLETE = 0x8004;
         private List<RecordData> records = new List<RecordData>();
+        private List<byte> received = new List<byte>();
 
         /// <summary>
         /// Counts the 0x10 record frames received since the last reset. Values 0–9 are also the
@@ -113,7 +114,7 @@ namespace TORRERIX {
             else {
                 // The same button both starts and stops. A closed port is opened and sent the
                 // start frame; an open port is sent the stop frame. The port is closed only when
-                // the device answers with 0xF1.
+                // the device answers with 0xF1 or is removed.
                 if (!serialPort1.IsOpen)
                 {
                     serialPort1.PortName = comports.SelectedItem.ToString();
@@ -126,6 +127,7 @@ namespace TORRERIX {
                     {
                         try
                         {
+                            received.Clear();
                             serialPort1.Open();
                             // The CRC covers every byte before it. This array and the frame below
                             // must list the same bytes in the same order, or the device receives a
@@ -184,7 +186,8 @@ namespace TORRERIX {
 
                             break;
                         case DBT_DEVICEREMOVECOMPLETE:
-                            if (!"-1".Equals(serialPort1.PortName) && !serialPort1.IsOpen) {
+                            if (!"-1".Equals(serialPort1.PortName) && serialPort1.IsOpen) {
+                                ConnectionButton.Text = "Connect";
                                 ClosePort();
                             }
 
@@ -204,10 +207,10 @@ namespace TORRERIX {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void serialPort1_DataReceived(object sender, SerialDataReceivedEventArgs e) {
-            // This runs on a worker thread, so the label updates below go through Invoke. The
-            // bytes from each event are handled as one complete frame. The CRC check and the
-            // 32-byte and 15-byte length checks assume a frame is never split across events or
-            // merged with the next one.
+            // This runs on a worker thread, so the label and grid updates below go through Invoke.
+            // The bytes are gathered until a whole frame, as long as its byte 1 says, has come; a
+            // frame split across events is joined, and frames merged in one event are taken one at
+            // a time.
             var serialPort = (SerialPort)sender;
 
             var length = serialPort1.BytesToRead;
@@ -215,6 +218,11 @@ namespace TORRERIX {
             try
             {
                 serialPort.Read(bytes, 0, length);
+                received.AddRange(bytes);
+                while (received.Count > 1 && (received[0] != 0xff || received[1] < 4)) received.RemoveAt(0);
+                if (received.Count < 2 || received.Count < received[1]) return;
+                bytes = received.GetRange(0, received[1]).ToArray();
+                received.RemoveRange(0, bytes.Length);
                 var crc8Satus = CRC8Checker.CheckCRC8(bytes);
                 if (!crc8Satus)
                 {
@@ -311,22 +319,27 @@ namespace TORRERIX {
                             recordData.testTime = year + "-" + month + "-" + day + " " +
                             hour + ":" +
                             minute;
-                            records.Add(recordData);
-                            // Only the first ten records go straight onto page one. Later records
-                            // are kept in records and shown through the paging buttons.
-                            if (index < 10)
+                            // records, index and the grid are only touched on the UI thread, where
+                            // paging, export and the buttons read them.
+                            dataGridView.Invoke((Action)(() =>
                             {
-                                dataGridView.Rows[index].Cells[0].Value = recordData.index;
-                                dataGridView.Rows[index].Cells[2].Value = recordData.gear;
-                                dataGridView.Rows[index].Cells[3].Value =
-                                recordData.duration;
-                                dataGridView.Rows[index].Cells[5].Value = recordData.resistance;
-                                dataGridView.Rows[index].Cells[4].Value =
-                                recordData.current.ToString("F1");
-                                dataGridView.Rows[index].Cells[1].Value =
-                                recordData.testTime;
-                            }
-                            index++;
+                                records.Add(recordData);
+                                // Only the first ten records go straight onto page one. Later records
+                                // are kept in records and shown through the paging buttons.
+                                if (index < 10)
+                                {
+                                    dataGridView.Rows[index].Cells[0].Value = recordData.index;
+                                    dataGridView.Rows[index].Cells[2].Value = recordData.gear;
+                                    dataGridView.Rows[index].Cells[3].Value =
+                                    recordData.duration;
+                                    dataGridView.Rows[index].Cells[5].Value = recordData.resistance;
+                                    dataGridView.Rows[index].Cells[4].Value =
+                                    recordData.current.ToString("F1");
+                                    dataGridView.Rows[index].Cells[1].Value =
+                                    recordData.testTime;
+                                }
+                                index++;
+                            }));
                         }
                         break;
                     case 0X16:
@@ -392,6 +405,12 @@ namespace TORRERIX {
                 // Parse errors are only written to the console. Nothing is shown to the user and
                 // the frame is dropped.
                 Console.WriteLine("解析数据出错" + ex.ToString());
+            }
+            finally
+            {
+                // The next frame of the same event is taken the same way.
+                if (serialPort1.IsOpen && received.Count > 1 && received.Count >= received[1])
+                    serialPort1_DataReceived(sender, e);
             }
         }
 
@@ -463,6 +482,9 @@ namespace TORRERIX {
                     dataGridView.Rows[i].Cells[4].Value = 0;
                     dataGridView.Rows[i].Cells[1].Value = 0;
                 }
+                // The cleared records are forgotten, so those read again fill the grid from row 0.
+                index = 0;
+                records.Clear();
                 byte[] dataBeforeCRC = new byte[] { 0xff, 0x06, 0x11, 0xde,  0x00 };
                 byte crc = CRC8Checker.getCRC8(dataBeforeCRC);
                 byte[] bytes = new byte[] { 0xff, 0x06, 0x11, 0xde, 0x00, crc };
@@ -619,6 +641,7 @@ namespace TORRERIX {
                     new StreamWriter(fs,
                         Encoding.GetEncoding("gb2312")); //创建写入文件
                 string str = "";
+                var written = false;
 
                 try
                 {
@@ -655,6 +678,7 @@ namespace TORRERIX {
                     }
                     sw.Close();
                     fs.Close();
+                    written = true;
                 }
                 catch (Exception exc)
                 {
@@ -664,7 +688,7 @@ namespace TORRERIX {
                 {
                     sw.Close();
                     fs.Close();
-                    if (MessageBox.Show("Export succeeded, whether to open immediately？", "Tips",
+                    if (written && MessageBox.Show("Export succeeded, whether to open immediately？", "Tips",
                         MessageBoxButtons.YesNo,
                         MessageBoxIcon.Asterisk) == DialogResult.Yes)
                         Process.Start(FileName);
@@ -680,7 +704,7 @@ namespace TORRERIX {
             var saveFileDialog = new SaveFileDialog();
             saveFileDialog.Title = "Exporting Excel files";
             saveFileDialog.Filter = "Microsoft Office Excel(*.xls)|*.xls|Microsoft Office Excel(*.xlsx)|*.xlsx";
-            saveFileDialog.FilterIndex = 1;
+            saveFileDialog.FilterIndex = 2;
             saveFileDialog.AddExtension = true;
             saveFileDialog.RestoreDirectory = true;
             saveFileDialog.FileName = FileName;
@@ -688,6 +712,8 @@ namespace TORRERIX {
             {
                 var localFilePath = saveFileDialog.FileName.ToString(); //获得文件路径 
                 FileName = localFilePath;
+                // The user has agreed to overwrite it: a new workbook takes its place.
+                File.Delete(FileName);
                 var fileInfo = new FileInfo(FileName);
                 // EPPlus requires a license context before the first ExcelPackage is created.
                 ExcelPackage.LicenseContext = OfficeOpenXml.LicenseContext.Commercial;

@@ -24,6 +24,10 @@ namespace TORRERIX
         /// read from this list, not from the grid.
         /// </summary>
         private List<RecordData> records= new List<RecordData>();
+        /// <summary>
+        /// Bytes received and not yet taken as a whole frame.
+        /// </summary>
+        private List<byte> received = new List<byte>();
         public Form()
         {
             InitializeComponent();
@@ -125,6 +129,7 @@ namespace TORRERIX
                 }
                 try
                 {
+                    received.Clear();
                     // The port must be open before the frame is written; the button text changes
                     // only when the device answers under CONNECTION_MCU.
                     serialPort1.Open();//启动串口
@@ -145,7 +150,7 @@ namespace TORRERIX
             else
             {
                 // The port is not closed here; it closes only when the device's CONNECTION_APP
-                // reply arrives, so a device that never answers leaves it open.
+                // reply arrives or the device is removed, so a device that never answers leaves it open.
                 try
                 {
                     var bytesWithoutCRC = new byte[] { 255, 4, 241 };
@@ -170,9 +175,15 @@ namespace TORRERIX
             var data = new byte[num];//该变量用来存放读取的数据
             try
             {
-                // Everything buffered at this moment is parsed as one frame, so the CRC and length
-                // checks cover the whole read.
+                // The bytes are gathered until a whole frame, as long as its byte 1 says, has come; a
+                // frame split across reads is joined, and frames merged in one read are taken one at
+                // a time, so the CRC and length checks cover exactly one frame.
                 sp.Read(data, 0, num);
+                received.AddRange(data);
+                while (received.Count > 1 && (received[0] != 255 || received[1] < 4)) received.RemoveAt(0);
+                if (received.Count < 2 || received.Count < received[1]) return;
+                data = received.GetRange(0, received[1]).ToArray();
+                received.RemoveRange(0, data.Length);
                 bool check  = CRC8Checker.CheckCRC8(data);
                 if (!check)
                 {
@@ -253,21 +264,26 @@ namespace TORRERIX
                         var minute = DataConverslonUtil.bytesToHexAndToDecimal(data[28], data[27]);
                         //导入数据
                         record.testTime = year + "-" + month + "-" + day+" "+hour+":"+minute;
-                        //添加到records集合
-                        records.Add(record);
-                        //添加到gridview
-                        if (this.index < 10)
+                        // records, index and the grid are only touched on the UI thread, where
+                        // paging, export and the buttons read them.
+                        dataGridView.Invoke(new Action(() =>
                         {
-                            // Only the first page is filled as records arrive; later records are
-                            // stored and shown through paging.
-                            dataGridView.Rows[index].Cells[0].Value = record.index;
-                            dataGridView.Rows[index].Cells[2].Value = record.gear;
-                            dataGridView.Rows[index].Cells[3].Value = record.duration;
-                            dataGridView.Rows[index].Cells[5].Value = record.resistance;
-                            dataGridView.Rows[index].Cells[4].Value = record.current.ToString("F1");
-                            dataGridView.Rows[index].Cells[1].Value = record.testTime;
-                        }
-                        index++;
+                            //添加到records集合
+                            records.Add(record);
+                            //添加到gridview
+                            if (this.index < 10)
+                            {
+                                // Only the first page is filled as records arrive; later records are
+                                // stored and shown through paging.
+                                dataGridView.Rows[index].Cells[0].Value = record.index;
+                                dataGridView.Rows[index].Cells[2].Value = record.gear;
+                                dataGridView.Rows[index].Cells[3].Value = record.duration;
+                                dataGridView.Rows[index].Cells[5].Value = record.resistance;
+                                dataGridView.Rows[index].Cells[4].Value = record.current.ToString("F1");
+                                dataGridView.Rows[index].Cells[1].Value = record.testTime;
+                            }
+                            index++;
+                        }));
                         break;
                     case (byte)BluetoothCommandStatus.RETURNSTATUS:
                         if (data.Length != 15)
@@ -314,6 +330,14 @@ namespace TORRERIX
             {
                 // Parse and write errors are only logged to the console; the user sees nothing.
                 Console.WriteLine("解析数据出错" + exception.ToString());
+            }
+            finally
+            {
+                // The next frame of the same read is taken the same way.
+                if (serialPort1.IsOpen && received.Count > 1 && received.Count >= received[1])
+                {
+                    serialPort1_DataReceived(sender, e);
+                }
             }
         }
 
@@ -370,9 +394,10 @@ namespace TORRERIX
                             }
                             break;
                         case DBT_DEVICEREMOVECOMPLETE:
-                            if (!"-1".Equals(serialPort1.PortName) && !serialPort1.IsOpen)
+                            if (!"-1".Equals(serialPort1.PortName) && serialPort1.IsOpen)
                             {
                                 //设备移除事件
+                                ConnectionButton.Text = "连接";
                                 ClosePort();
                             }
                             break;
@@ -415,6 +440,9 @@ namespace TORRERIX
                     dataGridView.Rows[i].Cells[4].Value = 0;
                     dataGridView.Rows[i].Cells[1].Value = 0;
                 }
+                // The cleared records are forgotten, so those read again fill the grid from row 0.
+                this.index = 0;
+                records.Clear();
                 var bytesWithoutCRC = new byte[] { 255, 6, 17, 222, 0 };
                 byte CRC8 = CRC8Checker.getCRC8(bytesWithoutCRC);
                 var data1 = new byte[] { 255, 6, 17, 222, 0, CRC8 };
@@ -597,6 +625,7 @@ namespace TORRERIX
                 System.IO.StreamWriter sw = new System.IO.StreamWriter(myStream, System.Text.Encoding.GetEncoding("gb2312"));
 
                 string str = "";
+                bool written = false;
 
                 try
                 {
@@ -637,6 +666,7 @@ namespace TORRERIX
                     }
                     sw.Close();
                     myStream.Close();
+                    written = true;
                 }
                 catch (Exception ex)
                 {
@@ -646,7 +676,7 @@ namespace TORRERIX
                 {
                     sw.Close();
                     myStream.Close();
-                    if (MessageBox.Show("导出成功，是否立即打开？", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
+                    if (written && MessageBox.Show("导出成功，是否立即打开？", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
                     {
                         System.Diagnostics.Process.Start(filedir);
                     }
@@ -665,7 +695,7 @@ namespace TORRERIX
             SaveFileDialog saveFileDialog = new SaveFileDialog();
             saveFileDialog.Title = "导出数据";
             saveFileDialog.Filter = "Microsoft Office Excel 工作簿(*.xls)|*.xls|Microsoft Office Excel 工作簿(*.xlsx)|*.xlsx";
-            saveFileDialog.FilterIndex = 1;
+            saveFileDialog.FilterIndex = 2;
             saveFileDialog.AddExtension = true;
             saveFileDialog.RestoreDirectory = true;
             saveFileDialog.FileName = FileName;
@@ -673,6 +703,8 @@ namespace TORRERIX
             {
                 string filedir = saveFileDialog.FileName.ToString();
                 FileName = filedir;
+                // The user has agreed to overwrite it: a new workbook takes its place.
+                File.Delete(FileName);
                 FileInfo file = new System.IO.FileInfo(FileName);
                 // EPPlus requires the license context to be set before the first ExcelPackage is
                 // created.
