@@ -23,11 +23,11 @@ namespace TORRERIX.Tests {
 
         [Fact]
         public void ConversionsReadTheirByteOrdersAndScales() {
-            Assert.Equal(300, DataConverslonUtil.bytesToHexAndToDecimal(0x2C, 0x01));
-            Assert.Equal(1, DataConverslonUtil.BytesToUInt16LittleEndian(new byte[] { 0xFF, 0x01, 0x00 }, 1));
-            Assert.Equal(100.5f, DataConverslonUtil.byteToFloat(BitConverter.GetBytes(100.5f)));
-            Assert.Equal(12.345f, DataConverslonUtil.byteToFloatOne(BitConverter.GetBytes(12345f)));
-            Assert.Equal(2.5f, DataConverslonUtil.byteToFloatThree(BitConverter.GetBytes(2500000f)));
+            Assert.Equal(300, DataConversionUtil.bytesToHexAndToDecimal(0x2C, 0x01));
+            Assert.Equal(1, DataConversionUtil.BytesToUInt16LittleEndian(new byte[] { 0xFF, 0x01, 0x00 }, 1));
+            Assert.Equal(100.5f, DataConversionUtil.byteToFloat(BitConverter.GetBytes(100.5f)));
+            Assert.Equal(12.345f, DataConversionUtil.byteToFloatOne(BitConverter.GetBytes(12345f)));
+            Assert.Equal(2.5f, DataConversionUtil.byteToFloatThree(BitConverter.GetBytes(2500000f)));
         }
 
         [Theory, MemberData(nameof(Parts))]

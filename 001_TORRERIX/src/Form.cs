@@ -272,12 +272,12 @@ namespace TORRERIX {
                             // position is passed as the high byte. Layout: 3–4 index, 5–6 gear,
                             // 7–8 duration, 9–10 unit code, 11–14 current, 15–18 resistance, 19–28
                             // year, month, day, hour and minute.
-                            recordData.index = DataConverslonUtil.bytesToHexAndToDecimal(bytes[4], bytes[3]);
-                            recordData.gear = DataConverslonUtil.bytesToHexAndToDecimal(bytes[6], bytes[5]);
-                            recordData.duration = DataConverslonUtil.bytesToHexAndToDecimal(bytes[8], bytes[7]);
+                            recordData.index = DataConversionUtil.bytesToHexAndToDecimal(bytes[4], bytes[3]);
+                            recordData.gear = DataConversionUtil.bytesToHexAndToDecimal(bytes[6], bytes[5]);
+                            recordData.duration = DataConversionUtil.bytesToHexAndToDecimal(bytes[8], bytes[7]);
                             // The unit code is the one field read low byte first: byte 9 = 0x01
                             // and byte 10 = 0x00 give 1.
-                            ushort unitStrutas = DataConverslonUtil.BytesToUInt16LittleEndian(bytes, 9);
+                            ushort unitStrutas = DataConversionUtil.BytesToUInt16LittleEndian(bytes, 9);
                             // Unit 1 divides the raw float by 1000 and adds "uΩ". Unit 2 divides
                             // it by 1,000,000 and adds "mΩ". For example, raw 12345 with unit 1
                             // shows "12.345uΩ". Any other code shows "0.000" with no unit.
@@ -285,12 +285,12 @@ namespace TORRERIX {
                             {
                                 case 1:
                                     recordData.resistance =
-                                    DataConverslonUtil.byteToFloatOne(new[] { bytes[15], bytes[16], bytes[17],
+                                    DataConversionUtil.byteToFloatOne(new[] { bytes[15], bytes[16], bytes[17],
                                     bytes[18] }).ToString() + "uΩ";
                                     break;
                                 case 2:
                                     recordData.resistance =
-                                    DataConverslonUtil.byteToFloatThree(new[] { bytes[15], bytes[16], bytes[17],
+                                    DataConversionUtil.byteToFloatThree(new[] { bytes[15], bytes[16], bytes[17],
                                     bytes[18] }).ToString() + "mΩ";
                                     break;
                                 default:
@@ -301,18 +301,18 @@ namespace TORRERIX {
                             // The current is stored unscaled and shown with one decimal place in
                             // the grid and in the Excel export.
                             recordData.current =
-                            DataConverslonUtil.byteToFloat(new[]
+                            DataConversionUtil.byteToFloat(new[]
                             { bytes[11], bytes[12], bytes[13],
                             bytes[14] });
-                            var year = DataConverslonUtil.bytesToHexAndToDecimal(bytes[20],
+                            var year = DataConversionUtil.bytesToHexAndToDecimal(bytes[20],
                             bytes[19]);
-                            var month = DataConverslonUtil.bytesToHexAndToDecimal(bytes[22],
+                            var month = DataConversionUtil.bytesToHexAndToDecimal(bytes[22],
                             bytes[21]);
-                            var day = DataConverslonUtil.bytesToHexAndToDecimal(bytes[24],
+                            var day = DataConversionUtil.bytesToHexAndToDecimal(bytes[24],
                             bytes[23]);
-                            var hour = DataConverslonUtil.bytesToHexAndToDecimal(bytes[26],
+                            var hour = DataConversionUtil.bytesToHexAndToDecimal(bytes[26],
                             bytes[25]);
-                            var minute = DataConverslonUtil.bytesToHexAndToDecimal(bytes[28],
+                            var minute = DataConversionUtil.bytesToHexAndToDecimal(bytes[28],
                             bytes[27]);
 
                             // The parts are not zero-padded, so a minute of 7 appears as ":7".
@@ -358,18 +358,18 @@ namespace TORRERIX {
                         {
                             UsedValueLabel.Invoke(
                             (Action)(() => UsedValueLabel.Text =
-                            DataConverslonUtil.bytesToHexAndToDecimal(bytes[9],
+                            DataConversionUtil.bytesToHexAndToDecimal(bytes[9],
                             bytes[8]).ToString()));
                             LeftValueLabel.Invoke(
                             (Action)(() => LeftValueLabel.Text =
-                            DataConverslonUtil
+                            DataConversionUtil
                             .bytesToHexAndToDecimal(bytes[11], bytes[10]).ToString()));
                             TotalValueLabel.Invoke(
                             (Action)(() => TotalValueLabel.Text =
-                            DataConverslonUtil
+                            DataConversionUtil
                             .bytesToHexAndToDecimal(bytes[13], bytes[12]).ToString()));
                             var used =
-                            DataConverslonUtil.bytesToHexAndToDecimal(bytes[9], bytes[8]);
+                            DataConversionUtil.bytesToHexAndToDecimal(bytes[9], bytes[8]);
                             if (used < 10)
                                 nowPageValue.Invoke(
                                 (Action)(() => nowPageValue.Text = 1 + "/" + 1));
@@ -384,13 +384,13 @@ namespace TORRERIX {
                         else
                         {
                             UsedValueLabel.Text =
-                            DataConverslonUtil.bytesToHexAndToDecimal(bytes[9],
+                            DataConversionUtil.bytesToHexAndToDecimal(bytes[9],
                             bytes[8]).ToString();
                             LeftValueLabel.Text =
-                            DataConverslonUtil.bytesToHexAndToDecimal(bytes[11],
+                            DataConversionUtil.bytesToHexAndToDecimal(bytes[11],
                             bytes[10]).ToString();
                             TotalValueLabel.Text =
-                            DataConverslonUtil.bytesToHexAndToDecimal(bytes[13],
+                            DataConversionUtil.bytesToHexAndToDecimal(bytes[13],
                             bytes[12]).ToString();
                         }
                         // The records are requested only after the counts reply has been handled.

@@ -233,35 +233,35 @@ namespace TORRERIX
                         RecordData record = new RecordData();
                         //把log数据添加到dataGridView测试记录中
                         //测试记录序号
-                        record.index = DataConverslonUtil.bytesToHexAndToDecimal(data[4], data[3]);
+                        record.index = DataConversionUtil.bytesToHexAndToDecimal(data[4], data[3]);
                         //测试档位
-                        record.gear = DataConverslonUtil.bytesToHexAndToDecimal(data[6],data[5]);
+                        record.gear = DataConversionUtil.bytesToHexAndToDecimal(data[6],data[5]);
                         //测试时长
-                        record.duration = DataConverslonUtil.bytesToHexAndToDecimal(data[8],data[7]);
+                        record.duration = DataConversionUtil.bytesToHexAndToDecimal(data[8],data[7]);
                         //电阻值
-                        UInt16 aValue = DataConverslonUtil.BytesToUInt16LittleEndian(data, 9);
+                        UInt16 aValue = DataConversionUtil.BytesToUInt16LittleEndian(data, 9);
                         // Selector 1 formats the resistance with the "uΩ" unit and selector 2 with
                         // "mΩ"; any other value gives "0.000" with no unit.
                         switch (aValue)
                         {
                             case 1:
-                                record.resistance = DataConverslonUtil.byteToFloatOne(new byte[] { data[15],data[16],data[17],data[18]}).ToString()+"uΩ";
+                                record.resistance = DataConversionUtil.byteToFloatOne(new byte[] { data[15],data[16],data[17],data[18]}).ToString()+"uΩ";
                                 break;
                             case 2:
-                                record.resistance = DataConverslonUtil.byteToFloatThree(new byte[] { data[15], data[16], data[17], data[18] }).ToString() + "mΩ";
+                                record.resistance = DataConversionUtil.byteToFloatThree(new byte[] { data[15], data[16], data[17], data[18] }).ToString() + "mΩ";
                                 break;
                             default:
                                 record.resistance = "0.000";
                                 break;
                         }
                         //电流值
-                        record.current = DataConverslonUtil.byteToFloat(new byte[] { data[11], data[12], data[13], data[14] });
+                        record.current = DataConversionUtil.byteToFloat(new byte[] { data[11], data[12], data[13], data[14] });
                         //上传时间
-                        var year = DataConverslonUtil.bytesToHexAndToDecimal(data[20], data[19]);
-                        var month = DataConverslonUtil.bytesToHexAndToDecimal(data[22], data[21]);
-                        var day = DataConverslonUtil.bytesToHexAndToDecimal(data[24], data[23]);
-                        var hour = DataConverslonUtil.bytesToHexAndToDecimal(data[26], data[25]);
-                        var minute = DataConverslonUtil.bytesToHexAndToDecimal(data[28], data[27]);
+                        var year = DataConversionUtil.bytesToHexAndToDecimal(data[20], data[19]);
+                        var month = DataConversionUtil.bytesToHexAndToDecimal(data[22], data[21]);
+                        var day = DataConversionUtil.bytesToHexAndToDecimal(data[24], data[23]);
+                        var hour = DataConversionUtil.bytesToHexAndToDecimal(data[26], data[25]);
+                        var minute = DataConversionUtil.bytesToHexAndToDecimal(data[28], data[27]);
                         //导入数据
                         record.testTime = year + "-" + month + "-" + day+" "+hour+":"+minute;
                         // records, index and the grid are only touched on the UI thread, where
@@ -296,10 +296,10 @@ namespace TORRERIX
                         // fewer than ten, including zero, show "1/1".
                         if (UsedValueLabel.InvokeRequired)
                         {
-                            UsedValueLabel.Invoke(new Action(() => UsedValueLabel.Text = DataConverslonUtil.bytesToHexAndToDecimal(data[9], data[8]) + ""));
-                            LeftValueLabel.Invoke(new Action(() => LeftValueLabel.Text = DataConverslonUtil.bytesToHexAndToDecimal(data[11], data[10]) + ""));
-                            TotalValueLabel.Invoke(new Action(() => TotalValueLabel.Text = DataConverslonUtil.bytesToHexAndToDecimal(data[13], data[12]) + ""));
-                            int totalRecordNum = DataConverslonUtil.bytesToHexAndToDecimal(data[9], data[8]);
+                            UsedValueLabel.Invoke(new Action(() => UsedValueLabel.Text = DataConversionUtil.bytesToHexAndToDecimal(data[9], data[8]) + ""));
+                            LeftValueLabel.Invoke(new Action(() => LeftValueLabel.Text = DataConversionUtil.bytesToHexAndToDecimal(data[11], data[10]) + ""));
+                            TotalValueLabel.Invoke(new Action(() => TotalValueLabel.Text = DataConversionUtil.bytesToHexAndToDecimal(data[13], data[12]) + ""));
+                            int totalRecordNum = DataConversionUtil.bytesToHexAndToDecimal(data[9], data[8]);
                             if(totalRecordNum < 10)
                             {
                                 nowPageValue.Invoke(new Action(() => nowPageValue.Text = 1 + "/" + (1)));
@@ -317,9 +317,9 @@ namespace TORRERIX
                         }
                         else
                         {
-                            UsedValueLabel.Text = DataConverslonUtil.bytesToHexAndToDecimal(data[9], data[8]) + "";
-                            LeftValueLabel.Text = DataConverslonUtil.bytesToHexAndToDecimal(data[11], data[10]) + "";
-                            TotalValueLabel.Text = DataConverslonUtil.bytesToHexAndToDecimal(data[13], data[12]) + "";
+                            UsedValueLabel.Text = DataConversionUtil.bytesToHexAndToDecimal(data[9], data[8]) + "";
+                            LeftValueLabel.Text = DataConversionUtil.bytesToHexAndToDecimal(data[11], data[10]) + "";
+                            TotalValueLabel.Text = DataConversionUtil.bytesToHexAndToDecimal(data[13], data[12]) + "";
                         }
                         //发送读取测试记录的命令
                         this.sendReadTestData();

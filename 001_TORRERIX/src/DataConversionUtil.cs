@@ -4,7 +4,7 @@ namespace TORRERIX {
     /**
 * @description: 数据转换工具类.
 **/
-    public class DataConverslonUtil {
+    public class DataConversionUtil {
         /**
 * 字节数组转为浮点数类型.
 * @param byteData: 字节数组类型数据
