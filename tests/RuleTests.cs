@@ -26,8 +26,8 @@ namespace TORRERIX.Tests {
             Assert.Equal(300, DataConversionUtil.bytesToHexAndToDecimal(0x2C, 0x01));
             Assert.Equal(1, DataConversionUtil.BytesToUInt16LittleEndian(new byte[] { 0xFF, 0x01, 0x00 }, 1));
             Assert.Equal(100.5f, DataConversionUtil.byteToFloat(BitConverter.GetBytes(100.5f)));
-            Assert.Equal(12.345f, DataConversionUtil.byteToFloatOne(BitConverter.GetBytes(12345f)));
-            Assert.Equal(2.5f, DataConversionUtil.byteToFloatThree(BitConverter.GetBytes(2500000f)));
+            Assert.Equal(12.345f, DataConversionUtil.byteToFloatThousandth(BitConverter.GetBytes(12345f)));
+            Assert.Equal(2.5f, DataConversionUtil.byteToFloatMillionth(BitConverter.GetBytes(2500000f)));
         }
 
         [Theory, MemberData(nameof(Parts))]

@@ -23,13 +23,13 @@ namespace TORRERIX {
             return floatResult;
         }
         
-        public static float byteToFloatOne(byte[] data){
+        public static float byteToFloatThousandth(byte[] data){
             // Divides the raw value by 1000: raw 12345 gives 12.345.
             var floatResult = BitConverter.ToSingle(data, 0)/1000;
             return floatResult;
         }
         
-        public static float byteToFloatThree(byte[] data){
+        public static float byteToFloatMillionth(byte[] data){
             // Divides the raw value by 1,000,000: raw 2500000 gives 2.5.
             var floatResult = BitConverter.ToSingle(data, 0)/1000000;
             return floatResult;

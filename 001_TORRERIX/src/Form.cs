@@ -285,12 +285,12 @@ namespace TORRERIX {
                             {
                                 case 1:
                                     recordData.resistance =
-                                    DataConversionUtil.byteToFloatOne(new[] { bytes[15], bytes[16], bytes[17],
+                                    DataConversionUtil.byteToFloatThousandth(new[] { bytes[15], bytes[16], bytes[17],
                                     bytes[18] }).ToString() + "uΩ";
                                     break;
                                 case 2:
                                     recordData.resistance =
-                                    DataConversionUtil.byteToFloatThree(new[] { bytes[15], bytes[16], bytes[17],
+                                    DataConversionUtil.byteToFloatMillionth(new[] { bytes[15], bytes[16], bytes[17],
                                     bytes[18] }).ToString() + "mΩ";
                                     break;
                                 default:

@@ -245,10 +245,10 @@ namespace TORRERIX
                         switch (aValue)
                         {
                             case 1:
-                                record.resistance = DataConversionUtil.byteToFloatOne(new byte[] { data[15],data[16],data[17],data[18]}).ToString()+"uΩ";
+                                record.resistance = DataConversionUtil.byteToFloatThousandth(new byte[] { data[15],data[16],data[17],data[18]}).ToString()+"uΩ";
                                 break;
                             case 2:
-                                record.resistance = DataConversionUtil.byteToFloatThree(new byte[] { data[15], data[16], data[17], data[18] }).ToString() + "mΩ";
+                                record.resistance = DataConversionUtil.byteToFloatMillionth(new byte[] { data[15], data[16], data[17], data[18] }).ToString() + "mΩ";
                                 break;
                             default:
                                 record.resistance = "0.000";
