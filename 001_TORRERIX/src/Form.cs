@@ -49,7 +49,7 @@ namespace TORRERIX {
         /// <param name="e"></param>
         private void Form1_Load(object sender, EventArgs e) {
             // HavePort must be set before the first Connect call.
-            HavePort = IsPortOpen();
+            HavePort = FindPorts();
             getAllPort();
         }
 
@@ -57,7 +57,7 @@ namespace TORRERIX {
         /// 判断可用串口并自动加载
         /// </summary>
         /// <returns></returns>
-        private bool IsPortOpen() {
+        private bool FindPorts() {
             // Rebuilds the port list and reports whether any port exists; it opens nothing. The
             // text was just emptied, so the first port is always selected when any exist.
             comports.Items.Clear(); //清空原来的内容，以免重复
@@ -181,7 +181,7 @@ namespace TORRERIX {
                     switch ((int)m.WParam) {
                         case DBT_DEVICEARRIVAL:
                             if (!serialPort1.IsOpen) {
-                                HavePort = IsPortOpen();
+                                HavePort = FindPorts();
                             }
 
                             break;
@@ -196,7 +196,7 @@ namespace TORRERIX {
 
                     // The port list is rebuilt after every device-change message, which also
                     // resets the selection to the first port.
-                    HavePort = IsPortOpen();
+                    HavePort = FindPorts();
                     break;
             }
         }
@@ -223,8 +223,8 @@ namespace TORRERIX {
                 if (received.Count < 2 || received.Count < received[1]) return;
                 bytes = received.GetRange(0, received[1]).ToArray();
                 received.RemoveRange(0, bytes.Length);
-                var crc8Satus = CRC8Checker.CheckCRC8(bytes);
-                if (!crc8Satus)
+                var crc8Status = CRC8Checker.CheckCRC8(bytes);
+                if (!crc8Status)
                 {
                     MessageBox.Show("Data validation results are incorrect");
                     return;
@@ -244,7 +244,7 @@ namespace TORRERIX {
                         {
                             ConnectionButton.Text = "Disconnect";
                         }
-                        sendDecData();
+                        sendReadStatusData();
                         break;
                     // 结束测试
                     case 0XF1:
@@ -277,11 +277,11 @@ namespace TORRERIX {
                             recordData.duration = DataConversionUtil.bytesToHexAndToDecimal(bytes[8], bytes[7]);
                             // The unit code is the one field read low byte first: byte 9 = 0x01
                             // and byte 10 = 0x00 give 1.
-                            ushort unitStrutas = DataConversionUtil.BytesToUInt16LittleEndian(bytes, 9);
+                            ushort unitCode = DataConversionUtil.BytesToUInt16LittleEndian(bytes, 9);
                             // Unit 1 divides the raw float by 1000 and adds "uΩ". Unit 2 divides
                             // it by 1,000,000 and adds "mΩ". For example, raw 12345 with unit 1
                             // shows "12.345uΩ". Any other code shows "0.000" with no unit.
-                            switch (unitStrutas)
+                            switch (unitCode)
                             {
                                 case 1:
                                     recordData.resistance =
@@ -428,7 +428,7 @@ namespace TORRERIX {
         /// <summary>
         /// 发送读取记录数量命令
         /// </summary>
-        private void sendDecData() {
+        private void sendReadStatusData() {
             // Requests the used, remaining and total counts. The 0x16 reply then triggers the
             // request for the records.
             byte[] dataBeforeCRC = new byte[]
@@ -496,7 +496,7 @@ namespace TORRERIX {
                 timer.Interval = 1000; // 设置间隔时间为1秒
                 timer.Tick += (s, ex) =>
                 {
-                    sendDecData();
+                    sendReadStatusData();
                     timer.Stop();
                 };
                 timer.Start();
@@ -555,11 +555,11 @@ namespace TORRERIX {
             var value = nowPageValue.Text.Split('/')[0];
             var max = nowPageValue.Text.Split('/')[1];
             // Moves back only while the current page is above 1.
-            if (int.TryParse(value, out var a))
-                if (a > 1 && records.Count > 0)
+            if (int.TryParse(value, out var page))
+                if (page > 1 && records.Count > 0)
                 {
-                    setRecordData(a - 1);
-                    nowPageValue.Text = (a - 1) + "/" + max;
+                    setRecordData(page - 1);
+                    nowPageValue.Text = (page - 1) + "/" + max;
                 }
         }
 
@@ -568,22 +568,22 @@ namespace TORRERIX {
             var max = nowPageValue.Text.Split('/')[1];
             // Moves forward only while the current page is below the total set by the counts
             // reply.
-            if (int.TryParse(value, out var a))
-                if (int.TryParse(max, out var b))
-                    if (a < b && records.Count > 0)
+            if (int.TryParse(value, out var page))
+                if (int.TryParse(max, out var pages))
+                    if (page < pages && records.Count > 0)
                     {
-                        setRecordData(a + 1);
-                        nowPageValue.Text = (a + 1) + "/" + max;
+                        setRecordData(page + 1);
+                        nowPageValue.Text = (page + 1) + "/" + max;
                     }
         }
 
         private void LastButton_Click(object sender, EventArgs e) {
             var max = nowPageValue.Text.Split('/')[1];
             // Jumps to the total page. Rows beyond the records held show zeros.
-            if (int.TryParse(max, out var a))
+            if (int.TryParse(max, out var pages))
                 if (records.Count > 0)
                 {
-                    setRecordData(a);
+                    setRecordData(pages);
                     nowPageValue.Text = max + "/" + max;
                 }
         }
@@ -777,7 +777,7 @@ namespace TORRERIX {
                 index = 0;
                 ClearDataGridView();
                 records.Clear();
-                sendDecData();
+                sendReadStatusData();
             }
         }
 

@@ -51,22 +51,22 @@ namespace TORRERIX
         {
             // HavePort is the only gate Connect checks, so it must be refreshed whenever the port
             // list changes.
-            HavePort = IsPortOpen();
+            HavePort = FindPorts();
             getAllPort();
         }
         /// <summary>
-        /// IsPortOpen检测是否存在串口，并将串口号添加到选择框中
+        /// FindPorts检测是否存在串口，并将串口号添加到选择框中
         /// </summary>
-        private bool IsPortOpen()
+        private bool FindPorts()
         {
             comports.Items.Clear();
             comports.Text = string.Empty;
-            bool havesPort = false;
+            bool havePort = false;
             String[] ports = SerialPort.GetPortNames();
             comports.Items.AddRange(ports);
             if (comports.Items.Count > 0)
             {
-                havesPort = true;
+                havePort = true;
                 // Text was cleared above, so whenever ports exist the first one is always
                 // selected.
                 if (string.IsNullOrEmpty(comports.Text))
@@ -78,7 +78,7 @@ namespace TORRERIX
             {
                 comports.Text = string.Empty;
             }
-            return havesPort;
+            return havePort;
         }
 
         /// <summary>
@@ -138,8 +138,8 @@ namespace TORRERIX
                     // replies echo in data[2].
                     var bytesWithoutCRC = new byte[] { 255, 5, 1, 2 };
                     byte CRC8 = CRC8Checker.getCRC8(bytesWithoutCRC);
-                    var data1 = new byte[] { 255, 5, 1, 2, CRC8 };
-                    this.serialPort1.Write(data1, 0, data1.Length);//PortOpen
+                    var bytesWithCRC = new byte[] { 255, 5, 1, 2, CRC8 };
+                    this.serialPort1.Write(bytesWithCRC, 0, bytesWithCRC.Length);//PortOpen
                 }
                 catch (Exception exception)
                 {
@@ -204,7 +204,7 @@ namespace TORRERIX
                         }
 
                         // After the connect reply the tool sends this follow-up frame itself.
-                        sendDecData();
+                        sendReadStatusData();
                         break;
                     case (byte)BluetoothCommandStatus.CONNECTION_APP:
                         if (ConnectionButton.InvokeRequired)
@@ -239,10 +239,10 @@ namespace TORRERIX
                         //测试时长
                         record.duration = DataConversionUtil.bytesToHexAndToDecimal(data[8],data[7]);
                         //电阻值
-                        UInt16 aValue = DataConversionUtil.BytesToUInt16LittleEndian(data, 9);
+                        UInt16 unitCode = DataConversionUtil.BytesToUInt16LittleEndian(data, 9);
                         // Selector 1 formats the resistance with the "uΩ" unit and selector 2 with
                         // "mΩ"; any other value gives "0.000" with no unit.
-                        switch (aValue)
+                        switch (unitCode)
                         {
                             case 1:
                                 record.resistance = DataConversionUtil.byteToFloatThousandth(new byte[] { data[15],data[16],data[17],data[18]}).ToString()+"uΩ";
@@ -354,7 +354,7 @@ namespace TORRERIX
             this.serialPort1.Write(bytesWithCRC, 0, bytesWithCRC.Length);
         }
 
-        private void sendDecData()
+        private void sendReadStatusData()
         {
 
             byte[] bytesWithoutCRC = { 255, 6, 22, 85, 170 };
@@ -390,7 +390,7 @@ namespace TORRERIX
                             if (!serialPort1.IsOpen)
                             {
                                 //设备插入事件
-                                HavePort = IsPortOpen();
+                                HavePort = FindPorts();
                             }
                             break;
                         case DBT_DEVICEREMOVECOMPLETE:
@@ -403,7 +403,7 @@ namespace TORRERIX
                             break;
                     }
                     // This runs for every device change, including while a port is open.
-                    HavePort = IsPortOpen();
+                    HavePort = FindPorts();
                     break;
             }
         }
@@ -445,14 +445,14 @@ namespace TORRERIX
                 records.Clear();
                 var bytesWithoutCRC = new byte[] { 255, 6, 17, 222, 0 };
                 byte CRC8 = CRC8Checker.getCRC8(bytesWithoutCRC);
-                var data1 = new byte[] { 255, 6, 17, 222, 0, CRC8 };
-                this.serialPort1.Write(data1, 0, data1.Length);
+                var bytesWithCRC = new byte[] { 255, 6, 17, 222, 0, CRC8 };
+                this.serialPort1.Write(bytesWithCRC, 0, bytesWithCRC.Length);
                 // A Windows Forms timer ticks on the UI thread, so the delayed send runs there and
                 // the click handler does not block.
                 Timer timer = new Timer();
                 timer.Interval = 1000; // 设置间隔时间为1秒
                 timer.Tick += (s, ex) =>{
-                    this.sendDecData();
+                    this.sendReadStatusData();
                     timer.Stop(); // 执行一次后停止定时器
                 };
                 timer.Start();
@@ -513,20 +513,19 @@ namespace TORRERIX
         {
             var nowPage = this.nowPageValue.Text.Split(new char[] { '/' })[0];
             var pageNo = this.nowPageValue.Text.Split(new char[] { '/' })[1];
-            int number;
+            int page;
             // The label is only updated after records were redrawn, so an empty list leaves it
             // unchanged.
-            if (int.TryParse(nowPage, out number))
+            if (int.TryParse(nowPage, out page))
             {
-                // 成功转换为整数，可以使用 number 变量进行后续的逻辑操作
-                if (number > 1)
+                if (page > 1)
                 {
                     //判断是records是否为空集
                     if (records.Count > 0)
                     {
                         //重置dataGridView的数据
-                        this.setRecordData(number - 1);
-                        this.nowPageValue.Text = (number - 1) + "/" + pageNo;
+                        this.setRecordData(page - 1);
+                        this.nowPageValue.Text = (page - 1) + "/" + pageNo;
                     }
                 }
             }
@@ -536,21 +535,20 @@ namespace TORRERIX
         {
             var nowPage = this.nowPageValue.Text.Split(new char[] { '/' })[0];
             var pageNo = this.nowPageValue.Text.Split(new char[] { '/' })[1];
-            int number1;
-            int number2;
+            int page;
+            int pages;
             // Both parts must parse; "Next" stops once the current page equals the total from the
             // status frame.
-            if (int.TryParse(nowPage, out number1)&&int.TryParse(pageNo, out number2))
+            if (int.TryParse(nowPage, out page)&&int.TryParse(pageNo, out pages))
             {
-                // 成功转换为整数，可以使用 number 变量进行后续的逻辑操作
-                if (number1 < number2)
+                if (page < pages)
                 {
                     //判断是records是否为空集
                     if (records.Count > 0)
                     {
                         //重置dataGridView的数据
-                        this.setRecordData(number1 + 1);
-                        this.nowPageValue.Text = (number1 + 1) + "/" + pageNo;
+                        this.setRecordData(page + 1);
+                        this.nowPageValue.Text = (page + 1) + "/" + pageNo;
                     }
                  
                 }
@@ -560,14 +558,14 @@ namespace TORRERIX
         private void LastButton_Click(object sender, EventArgs e)
         {
             var pageNo = this.nowPageValue.Text.Split(new char[] { '/' })[1];
-            int number2;
-            if (int.TryParse(pageNo, out number2))
+            int pages;
+            if (int.TryParse(pageNo, out pages))
             {
                 //判断是records是否为空集
                 if (records.Count > 0)
                 {
                     //重置dataGridView的数据
-                    this.setRecordData(number2);
+                    this.setRecordData(pages);
                     this.nowPageValue.Text = pageNo + "/" + pageNo;
                 }
             }
@@ -772,7 +770,7 @@ namespace TORRERIX
                 //清空records集合
                 records.Clear();
                 //更新底部数据
-                sendDecData();
+                sendReadStatusData();
             }
         }
         /// <summary>
