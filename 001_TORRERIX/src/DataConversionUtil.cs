@@ -14,25 +14,21 @@ namespace TORRERIX {
         public static float BytesToFloatLittleEndian(byte[] byteData, int index){
             // BitConverter uses the machine's byte order, which is little-endian on Windows PCs.
             // Positions index through index + 3 must lie inside the array.
-            var floatResult = BitConverter.ToSingle(byteData, index);
-            return floatResult;
+            return BitConverter.ToSingle(byteData, index);
         }
 
         public static float byteToFloat(byte[] data){
-            var floatResult = BitConverter.ToSingle(data, 0);
-            return floatResult;
+            return BitConverter.ToSingle(data, 0);
         }
         
         public static float byteToFloatThousandth(byte[] data){
             // Divides the raw value by 1000: raw 12345 gives 12.345.
-            var floatResult = BitConverter.ToSingle(data, 0)/1000;
-            return floatResult;
+            return BitConverter.ToSingle(data, 0)/1000;
         }
         
         public static float byteToFloatMillionth(byte[] data){
             // Divides the raw value by 1,000,000: raw 2500000 gives 2.5.
-            var floatResult = BitConverter.ToSingle(data, 0)/1000000;
-            return floatResult;
+            return BitConverter.ToSingle(data, 0)/1000000;
         }
 
         /**
@@ -42,8 +38,7 @@ namespace TORRERIX {
 * @return: ushort无符号整数类型
 */
         public static ushort BytesToUInt16LittleEndian(byte[] byteData, int index){
-            var ushortResult = BitConverter.ToUInt16(byteData, index);
-            return ushortResult;
+            return BitConverter.ToUInt16(byteData, index);
         }
 
         /**
@@ -54,9 +49,8 @@ namespace TORRERIX {
 */
         public static int bytesToHexAndToDecimal(byte lowByte, byte highByte) {
             //高字节左移8位后与低字节相或
-            var combined = (highByte << 8) | lowByte;
             // The result lies in 0–65535. For example, high 0x01 and low 0x2C give 300.
-            return Convert.ToInt32(combined);
+            return (highByte << 8) | lowByte;
         }
     }
 }

@@ -260,8 +260,7 @@ namespace TORRERIX {
                         break;
                     case 0X10:
                         //判断数据是否合理
-                        var length2 = bytes.Length;
-                        if (length2 != 32)
+                        if (bytes.Length != 32)
                         {
                             MessageBox.Show("Data exception");
                         }
@@ -372,7 +371,7 @@ namespace TORRERIX {
                             DataConversionUtil.bytesToHexAndToDecimal(bytes[9], bytes[8]);
                             if (used < 10)
                                 nowPageValue.Invoke(
-                                (Action)(() => nowPageValue.Text = 1 + "/" + 1));
+                                (Action)(() => nowPageValue.Text = "1/1"));
                             else
                             {
                                 var pageNo = used / 10;
@@ -419,9 +418,9 @@ namespace TORRERIX {
         /// </summary>
         private void sendReadTestData() {
             // Requests the stored records. Replies are parsed as 32-byte 0x10 frames.
-            byte[] dataBeforeCRC = new byte[] { 0xff, 0x04, (byte)0x10 };
+            byte[] dataBeforeCRC = new byte[] { 0xff, 0x04, 0x10 };
             byte crc = CRC8Checker.getCRC8(dataBeforeCRC);
-            byte[] bytes = new byte[] { 0xff, 0x04, (byte)0x10, crc };
+            byte[] bytes = new byte[] { 0xff, 0x04, 0x10, crc };
             serialPort1.Write(bytes, 0, bytes.Length);
         }
 
@@ -432,9 +431,9 @@ namespace TORRERIX {
             // Requests the used, remaining and total counts. The 0x16 reply then triggers the
             // request for the records.
             byte[] dataBeforeCRC = new byte[]
-            { 0xff, 0x06, (byte)0x16, (byte)0x55, (byte)0xaa };
+            { 0xff, 0x06, 0x16, 0x55, 0xaa };
             byte crc = CRC8Checker.getCRC8(dataBeforeCRC);
-            byte[] bytes = new byte[] { 0xff, 0x06, (byte)0x16, (byte)0x55, (byte)0xaa, crc };
+            byte[] bytes = new byte[] { 0xff, 0x06, 0x16, 0x55, 0xaa, crc };
             serialPort1.Write(bytes, 0, bytes.Length);
         }
 
@@ -630,10 +629,7 @@ namespace TORRERIX {
             saveFileDialog.FileName = FileName;
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                var localFilePath = saveFileDialog.FileName.ToString(); //获得文件路径 
-                FileName = localFilePath;
-                //存放ID
-                var id = 0;
+                FileName = saveFileDialog.FileName; //获得文件路径
                 // Writes tab-separated text in GB2312, not a workbook. Every line ends with a
                 // trailing tab.
                 var fs = saveFileDialog.OpenFile(); //输出文件
@@ -660,7 +656,6 @@ namespace TORRERIX {
                     sw.WriteLine(str);
                     for (var i = 0; i < records.Count; i++)
                     {
-                        id++;
                         string result = "";
                         result += records[i].index.ToString();
                         result += "\t";
@@ -710,8 +705,7 @@ namespace TORRERIX {
             saveFileDialog.FileName = FileName;
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                var localFilePath = saveFileDialog.FileName.ToString(); //获得文件路径 
-                FileName = localFilePath;
+                FileName = saveFileDialog.FileName; //获得文件路径
                 // The user has agreed to overwrite it: a new workbook takes its place.
                 File.Delete(FileName);
                 var fileInfo = new FileInfo(FileName);
@@ -749,11 +743,10 @@ namespace TORRERIX {
                         MessageBox.Show("Failure to export Excel");
                         return;
                     }
-                    var a = MessageBox.Show("Export succeeded, whether to open immediately？", "Tips",
-                        MessageBoxButtons.YesNo,
-                        MessageBoxIcon.Asterisk);
                     // Process.Start opens the file with the program associated with its extension.
-                    if (a == DialogResult.Yes) Process.Start(FileName);
+                    if (MessageBox.Show("Export succeeded, whether to open immediately？", "Tips",
+                        MessageBoxButtons.YesNo,
+                        MessageBoxIcon.Asterisk) == DialogResult.Yes) Process.Start(FileName);
                 }
             }
         }

@@ -221,11 +221,10 @@ namespace TORRERIX
                         break;
                     case (byte)BluetoothCommandStatus.RETURNTESTDATA:
                         //存储数据
-                        var dataLength = data.Length;
                         // Record frame layout: index at bytes 3–4, gear 5–6, duration 7–8,
                         // resistance unit selector 9–10, current 11–14, resistance 15–18, then
                         // year, month, day, hour and minute in pairs from 19 to 28.
-                        if (dataLength != 32)
+                        if (data.Length != 32)
                         {
                             MessageBox.Show("解析数据异常");
                             return;
@@ -302,7 +301,7 @@ namespace TORRERIX
                             int totalRecordNum = DataConversionUtil.bytesToHexAndToDecimal(data[9], data[8]);
                             if(totalRecordNum < 10)
                             {
-                                nowPageValue.Invoke(new Action(() => nowPageValue.Text = 1 + "/" + (1)));
+                                nowPageValue.Invoke(new Action(() => nowPageValue.Text = "1/1"));
                             }
                             else
                             {
@@ -311,7 +310,7 @@ namespace TORRERIX
                                 {
                                     pageNo = pageNo + 1;
                                 }
-                                nowPageValue.Invoke(new Action(() => nowPageValue.Text = 1 + "/" + (pageNo)));
+                                nowPageValue.Invoke(new Action(() => nowPageValue.Text = 1 + "/" + pageNo));
                             }
                  
                         }
@@ -467,7 +466,7 @@ namespace TORRERIX
         private void setRecordData(int pageNo)
         {
             int index = 0;
-            for(int i = (10 * (pageNo - 1)); i < pageNo * (10); ++i)
+            for(int i = 10 * (pageNo - 1); i < pageNo * 10; ++i)
             {
                 if (i >= records.Count)
                 {
@@ -582,9 +581,7 @@ namespace TORRERIX
                 // The default file name carries the local time to the second, such as
                 // export_20240101_093000 for that moment.
                 if(records.Count>0){
-                    System.DateTime currentTime = new System.DateTime();
-                    currentTime = System.DateTime.Now;
-                    string fileName = "export_" + currentTime.ToString("yyyyMMdd_HHmmss");
+                    string fileName = "export_" + System.DateTime.Now.ToString("yyyyMMdd_HHmmss");
                     //导出到excel表
                     ExportToExcel(fileName);
                 }
@@ -612,10 +609,7 @@ namespace TORRERIX
             saveFileDialog.FileName = FileName;
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                string filedir = saveFileDialog.FileName.ToString();
-                FileName = filedir;
-                int i = 0;
-
+                FileName = saveFileDialog.FileName;
                 System.IO.Stream myStream;
 
                 myStream = saveFileDialog.OpenFile();
@@ -646,7 +640,6 @@ namespace TORRERIX
                     //data
                     for (int k = 0; k < records.Count; k++)
                     {
-                        i++;
                         string strR = "";
                         strR += records[k].index.ToString();
                         strR += "\t";
@@ -666,7 +659,7 @@ namespace TORRERIX
                     myStream.Close();
                     written = true;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     MessageBox.Show("导出失败", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
@@ -676,7 +669,7 @@ namespace TORRERIX
                     myStream.Close();
                     if (written && MessageBox.Show("导出成功，是否立即打开？", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
                     {
-                        System.Diagnostics.Process.Start(filedir);
+                        System.Diagnostics.Process.Start(FileName);
                     }
                 }
 
@@ -699,8 +692,7 @@ namespace TORRERIX
             saveFileDialog.FileName = FileName;
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                string filedir = saveFileDialog.FileName.ToString();
-                FileName = filedir;
+                FileName = saveFileDialog.FileName;
                 // The user has agreed to overwrite it: a new workbook takes its place.
                 File.Delete(FileName);
                 FileInfo file = new System.IO.FileInfo(FileName);
@@ -737,7 +729,7 @@ namespace TORRERIX
                         package.Save();
                     }
 
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         // On failure the method returns before the open prompt, so an unwritten
                         // file is never offered.
@@ -748,7 +740,7 @@ namespace TORRERIX
                     {
                         // Opens the saved file with whatever program Windows associates with its
                         // extension.
-                        System.Diagnostics.Process.Start(filedir);
+                        System.Diagnostics.Process.Start(FileName);
                     }
                 }
             }
