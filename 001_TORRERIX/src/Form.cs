@@ -235,7 +235,7 @@ namespace TORRERIX {
                 switch (bytes[2])
                 {
                     // 开始测试
-                    case 0x01:
+                    case (byte)BluetoothCommandStatus.CONNECTION_MCU:
                         if (ConnectionButton.InvokeRequired)
                         {
                             ConnectionButton.Invoke((Action)(() => ConnectionButton.Text = "Disconnect"));
@@ -247,7 +247,7 @@ namespace TORRERIX {
                         sendReadStatusData();
                         break;
                     // 结束测试
-                    case 0XF1:
+                    case (byte)BluetoothCommandStatus.CONNECTION_APP:
                         if (ConnectionButton.InvokeRequired)
                         {
                             ConnectionButton.Invoke((Action)(() => ConnectionButton.Text = "Connect"));
@@ -258,7 +258,7 @@ namespace TORRERIX {
                         }
                         ClosePort();
                         break;
-                    case 0X10:
+                    case (byte)BluetoothCommandStatus.RETURNTESTDATA:
                         //判断数据是否合理
                         if (bytes.Length != 32)
                         {
@@ -341,7 +341,7 @@ namespace TORRERIX {
                             }));
                         }
                         break;
-                    case 0X16:
+                    case (byte)BluetoothCommandStatus.RETURNSTATUS:
                         // The counts reply is 15 bytes long. Used, remaining and total sit at 8–9,
                         // 10–11 and 12–13, each high byte first.
                         if (bytes.Length != 15)
