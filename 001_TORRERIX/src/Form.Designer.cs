@@ -40,9 +40,9 @@ namespace TORRERIX
             this.nowPageValue = new System.Windows.Forms.Label();
             this.dataGridView = new System.Windows.Forms.DataGridView();
             this.Index0 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.Datetime = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.CurrentGears = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.TestTime = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.CurrentGears = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.Duration = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.CurrentValue = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.ResistorValue = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.FirstButton = new System.Windows.Forms.Button();
@@ -192,9 +192,9 @@ namespace TORRERIX
             this.dataGridView.ColumnHeadersHeight = 35;
             this.dataGridView.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.Index0,
-            this.Datetime,
-            this.CurrentGears,
             this.TestTime,
+            this.CurrentGears,
+            this.Duration,
             this.CurrentValue,
             this.ResistorValue});
             this.dataGridView.GridColor = System.Drawing.SystemColors.ControlDarkDark;
@@ -214,13 +214,13 @@ namespace TORRERIX
             this.Index0.ReadOnly = true;
             this.Index0.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
-            // Datetime
+            // TestTime
             // 
-            this.Datetime.FillWeight = 83.75636F;
-            this.Datetime.HeaderText = "TestTime";
-            this.Datetime.Name = "Datetime";
-            this.Datetime.ReadOnly = true;
-            this.Datetime.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            this.TestTime.FillWeight = 83.75636F;
+            this.TestTime.HeaderText = "TestTime";
+            this.TestTime.Name = "TestTime";
+            this.TestTime.ReadOnly = true;
+            this.TestTime.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // CurrentGears
             // 
@@ -230,13 +230,13 @@ namespace TORRERIX
             this.CurrentGears.ReadOnly = true;
             this.CurrentGears.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
-            // TestTime
+            // Duration
             // 
-            this.TestTime.FillWeight = 104.3089F;
-            this.TestTime.HeaderText = "Duration(S)";
-            this.TestTime.Name = "TestTime";
-            this.TestTime.ReadOnly = true;
-            this.TestTime.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            this.Duration.FillWeight = 104.3089F;
+            this.Duration.HeaderText = "Duration(S)";
+            this.Duration.Name = "Duration";
+            this.Duration.ReadOnly = true;
+            this.Duration.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // CurrentValue
             // 
@@ -471,9 +471,9 @@ namespace TORRERIX
         private System.Windows.Forms.Button ClearButton;
         private System.Windows.Forms.Button ResetButton;
         private System.Windows.Forms.DataGridViewTextBoxColumn Index0;
-        private System.Windows.Forms.DataGridViewTextBoxColumn Datetime;
-        private System.Windows.Forms.DataGridViewTextBoxColumn CurrentGears;
         private System.Windows.Forms.DataGridViewTextBoxColumn TestTime;
+        private System.Windows.Forms.DataGridViewTextBoxColumn CurrentGears;
+        private System.Windows.Forms.DataGridViewTextBoxColumn Duration;
         private System.Windows.Forms.DataGridViewTextBoxColumn CurrentValue;
         private System.Windows.Forms.DataGridViewTextBoxColumn ResistorValue;
     }
