@@ -298,15 +298,15 @@ namespace TORRERIX
                             UsedValueLabel.Invoke(new Action(() => UsedValueLabel.Text = DataConversionUtil.bytesToHexAndToDecimal(data[9], data[8]) + ""));
                             LeftValueLabel.Invoke(new Action(() => LeftValueLabel.Text = DataConversionUtil.bytesToHexAndToDecimal(data[11], data[10]) + ""));
                             TotalValueLabel.Invoke(new Action(() => TotalValueLabel.Text = DataConversionUtil.bytesToHexAndToDecimal(data[13], data[12]) + ""));
-                            int totalRecordNum = DataConversionUtil.bytesToHexAndToDecimal(data[9], data[8]);
-                            if(totalRecordNum < 10)
+                            int usedRecordNum = DataConversionUtil.bytesToHexAndToDecimal(data[9], data[8]);
+                            if(usedRecordNum < 10)
                             {
                                 nowPageValue.Invoke(new Action(() => nowPageValue.Text = "1/1"));
                             }
                             else
                             {
-                                int pageNo = totalRecordNum / 10;
-                                if (totalRecordNum%10 > 0)
+                                int pageNo = usedRecordNum / 10;
+                                if (usedRecordNum%10 > 0)
                                 {
                                     pageNo = pageNo + 1;
                                 }
